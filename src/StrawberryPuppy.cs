@@ -74,7 +74,7 @@ public class StrawberryPuppy : MonoBehaviour
 	private void StartGame(StrawberryGame.StartGameFlags flags)
 	{
 		// Flags is a bit set, so the start scene is tested by masking rather than by equality.
-		showStartScene = (0 != (flags & StrawberryGame.StartGameFlags.ShowStartScene));
+		showStartScene = (0 != (flags & StrawberryGame.StartGameFlags.WithStartScene));
 		
 		if (showStartScene)
 		{

@@ -1,0 +1,11 @@
+namespace SBS.Neverending
+{
+	/// <summary>
+	/// One configuration (layer) of a track block.
+	/// </summary>
+	[System.Serializable]
+	public class NeverendingBlockConf
+	{
+		public string name;
+	}
+}

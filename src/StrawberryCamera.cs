@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The camera that follows the run.
+/// </summary>
+[AddComponentMenu("Strawberry Shortcake/StrawberryCamera")]
+[RequireComponent(typeof(Camera))]
+public class StrawberryCamera : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+namespace StrawberryShortcake.Shop
+{
+	public enum CurrencyType
+	{
+		Coins
+	}
+}

@@ -1,0 +1,7 @@
+namespace StrawberryShortcake.Shop
+{
+	public interface IShopItem
+	{
+		ItemType type { get; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace StrawberryShortcake
+{
+	/// <summary>
+	/// The objects the track's pools hold.
+	/// </summary>
+	public enum StrawberryObjects
+	{
+		BonusCoin,
+		BigButterfly
+	}
+}

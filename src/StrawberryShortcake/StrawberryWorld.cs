@@ -1,0 +1,10 @@
+namespace StrawberryShortcake
+{
+	/// <summary>
+	/// The worlds the track runs through.
+	/// </summary>
+	public enum StrawberryWorld
+	{
+		StrawberryLand
+	}
+}
