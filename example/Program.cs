@@ -142,6 +142,11 @@ public static class Program
 		return text;
 	}
 
+	static string Tint(Color color)
+	{
+		return color.Equals(Color.white) ? "" : " color=" + color;
+	}
+
 	/// <summary>
 	/// Prints the active objects under a transform with their texts, sprites and states: the
 	/// renderer's stand-in.
@@ -156,12 +161,12 @@ public static class Program
 		UITextField text = transform.GetComponent<UITextField>();
 		if (null != text)
 		{
-			line += " text=\"" + text.text + "\" color=" + text.shownColor;
+			line += " text=\"" + text.text + "\"" + Tint(text.shownColor);
 		}
 		SpriteRenderer sprite = transform.GetComponent<SpriteRenderer>();
 		if (null != sprite && sprite.enabled && null != sprite.sprite)
 		{
-			line += " sprite=" + sprite.sprite.name + " color=" + sprite.color;
+			line += " sprite=" + sprite.sprite.name + Tint(sprite.color);
 		}
 		UIButton button = transform.GetComponent<UIButton>();
 		if (null != button)
@@ -173,10 +178,7 @@ public static class Program
 		{
 			line += " animator=" + animator.GetCurrentStateName();
 		}
-		if (null == text && null == sprite && null == button)
-		{
-			line += " at " + transform.position;
-		}
+		line += " at " + transform.position;
 		Console.WriteLine(line);
 		foreach (Transform child in transform)
 		{

@@ -25,18 +25,19 @@ public static class Scene
 		GameObject puppy = Root("Puppy");
 		GameObject cam = Root("Camera");
 		GameObject ui = Root("UIRoot");
+		GameObject analytics = Root("Analytics");
+		analytics.AddComponent<StrawberryOmniataManager>();
+		analytics.AddComponent<StrawberryAppsFlyerManager>();
 
 		// Game and its managers.
 		game.AddComponent<TimeManager>();
 		game.AddComponent<SoundsManager>();
-		game.AddComponent<StrawberryOmniataManager>();
-		game.AddComponent<StrawberryAppsFlyerManager>();
 		StrawberryGame strawberryGame = game.AddComponent<StrawberryGame>();
 		StrawberryBoostsManager boosts = game.AddComponent<StrawberryBoostsManager>();
 		boosts.boosts = new StrawberryBoostsManager.BoostData[] { new StrawberryBoostsManager.BoostData { type = StrawberryBonus.Type.WateringCan } };
 		game.AddComponent<StrawberryIngameSounds>().ingameMusic = Clip("ingame_music");
 		StrawberryShopItemsManager shopItems = game.AddComponent<StrawberryShopItemsManager>();
-		StrawberryShopItem blueSkin = Skin("puppy_blue");
+		StrawberryShopItem blueSkin = Skin("puppy_blue", null);
 		Host.MakePrefab(blueSkin.gameObject);
 		shopItems.shopItems = new StrawberryShopItem[] { blueSkin };
 		StrawberryRecipesManager recipes = game.AddComponent<StrawberryRecipesManager>();
@@ -100,8 +101,8 @@ public static class Scene
 		puppyAnimator.AddTransition("Jumping", "Running", null, 1);
 		puppyAnimator.AddTransition("Landing", "Running", null, 1);
 		strawberryPuppy.animator = puppyAnimator;
-		Skin("puppy_default").transform.parent = puppy.transform;
-		Host.RegisterLevel("puppy_pink", delegate { Skin("puppy_pink").tag = "PuppySkin"; });
+		Skin("puppy_default", puppy.transform);
+		Host.RegisterLevel("puppy_pink", delegate { Skin("puppy_pink", null).tag = "PuppySkin"; });
 
 		// The camera.
 		cam.tag = "MainCamera";
@@ -120,7 +121,7 @@ public static class Scene
 		BuildUI(ui);
 		BoostCardPrefab = BoostCard();
 
-		foreach (GameObject root in new GameObject[] { game, track, player, puppy, cam, ui })
+		foreach (GameObject root in new GameObject[] { analytics, game, track, player, puppy, cam, ui })
 		{
 			root.SetActive(true);
 		}
@@ -329,9 +330,9 @@ public static class Scene
 		return poolObject;
 	}
 
-	static StrawberryShopItem Skin(string id)
+	static StrawberryShopItem Skin(string id, Transform parent)
 	{
-		GameObject skin = new GameObject(id);
+		GameObject skin = Obj(id, parent, 0, 0, 0);
 		StrawberryShopItem item = skin.AddComponent<StrawberryShopItem>();
 		item.id = id;
 		skin.AddComponent<StrawberryPuppySkin>();

@@ -133,6 +133,11 @@ public class UIScroller : MonoBehaviour
 			easeTime = Mathf.Min(easeTime + Time.deltaTime, kEaseDuration);
 			Offset = easeFrom + (easeTo - easeFrom) * DALTETEC.Math.DALTETECEasing.EaseOutCubic(easeTime, 0, 1, kEaseDuration);
 			easing = easeTime < kEaseDuration;
+			if (!easing)
+			{
+				// Inputs held off during an ease come back when it ends.
+				UIManager.Instance.disableInputs = false;
+			}
 		}
 	}
 

@@ -27,6 +27,14 @@ public class UIShopPage : MonoBehaviour
 		UpdateBuyInapp();
 	}
 
+	/// <summary>
+	/// The items the shop showed are unloaded when it closes.
+	/// </summary>
+	void OnHide(UIPage page)
+	{
+		StrawberryShopItemsManager.Instance.UnloadAssets();
+	}
+
 	public void UpdateBuyInapp()
 	{
 		UIInAppPage.ShowInappButtons(inappButtons);

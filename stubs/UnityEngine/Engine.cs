@@ -71,7 +71,8 @@ public static class Application
 
 public static class Resources
 {
-	public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
+	// Nothing to free without assets: done on the next frame.
+	public static AsyncOperation UnloadUnusedAssets() => Host.Load(null);
 }
 
 public static class Debug

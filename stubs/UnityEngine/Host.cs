@@ -50,7 +50,8 @@ public static class Host
 	internal static AsyncOperation Load(string name)
 	{
 		var op = new AsyncOperation();
-		if (levels.TryGetValue(name, out var b)) loads.Add((op, b));
+		if (name == null) loads.Add((op, delegate { }));
+		else if (levels.TryGetValue(name, out var b)) loads.Add((op, b));
 		else { Debug.LogError("Level '" + name + "' couldn't be loaded"); op.isDone = true; }
 		return op;
 	}
