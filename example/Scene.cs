@@ -168,8 +168,8 @@ public static class Scene
 		uiCategoryButton.button = Button("ChooseButton", categoryButton.transform, 0, 0, 4, 1.2f, null, null);
 		Obj("Normal", uiCategoryButton.button.transform, 0, 0, 0).AddComponent<UINineSlice>().height = 1.4f;
 		uiCategoryButton.disabledButton = Button("DisabledButton", categoryButton.transform, 0, 0, 4, 1.2f, null, null);
-		uiCategoryButton.icon = Sprited("Icon", categoryButton.transform, -1.5f, 0);
-		uiCategoryButton.iconGh = Sprited("IconGh", categoryButton.transform, -1.5f, 0);
+		uiCategoryButton.icon = Sprited("Icon", uiCategoryButton.button.transform, -1.5f, 0);
+		uiCategoryButton.iconGh = Sprited("IconGh", uiCategoryButton.disabledButton.transform, -1.5f, 0);
 		uiCategoryButton.title = Text("Title", categoryButton.transform, 0.3f, 0.3f);
 		uiCategoryButton.description = Text("Description", categoryButton.transform, 0.3f, -0.3f);
 		categoriesPage.categoryButtonPrefab = categoryButton;
@@ -314,7 +314,10 @@ public static class Scene
 		GameObject butterfly = Prefab("BigButterfly");
 		StrawberryPoolObject poolObject = butterfly.AddComponent<StrawberryPoolObject>();
 		poolObject.type = StrawberryObjects.BigButterfly;
-		butterfly.AddComponent<AudioSource>().clip = Clip("butterfly_wings");
+		AudioSource wings = butterfly.AddComponent<AudioSource>();
+		wings.clip = Clip("butterfly_wings");
+		wings.loop = true;
+		wings.playOnAwake = false;
 		Obj("Body", butterfly.transform, 0, 0, 0).AddComponent<MeshRenderer>();
 		Animator animator = butterfly.AddComponent<Animator>();
 		animator.AddState("Start", 1);

@@ -64,15 +64,18 @@ public class StrawberryRecipesManager : Manager<StrawberryRecipesManager>
 	protected IEnumerator LoadCakes()
 	{
 		isLoading = true;
+		// Handed over at the end: until CakesLoaded the page holds the unloaded, empty list.
+		List<UICake> loaded = new List<UICake>();
 		foreach (StrawberryDataLoader.Recipe recipe in StrawberryDataLoader.Instance.GetRecipes(currentCookbookType))
 		{
 			UICake cake = (UICake)Instantiate(cakePrefabs[(int)currentCookbookType]);
 			cake.name = recipe.id;
 			cake.ingredients = recipe.ingredients;
 			cake.Hide();
-			cakes.Add(cake);
+			loaded.Add(cake);
 			yield return null;
 		}
+		cakes = loaded;
 		isLoading = false;
 		cakesLoaded = true;
 		UIManager.Instance.ActivePage.SendMessage("CakesLoaded", SendMessageOptions.DontRequireReceiver);
@@ -84,7 +87,8 @@ public class StrawberryRecipesManager : Manager<StrawberryRecipesManager>
 		{
 			Destroy(cake.gameObject);
 		}
-		cakes = new List<UICake>();
+		// Emptied in place, as the page still holds this list.
+		cakes.Clear();
 		cakesLoaded = false;
 	}
 
