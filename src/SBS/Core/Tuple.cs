@@ -1,17 +1,12 @@
 namespace SBS.Core
 {
 	/// <summary>
-	/// A pair of values.
+	/// A pair of values: the same as SBSTuple under its shorter name.
 	/// </summary>
-	public class Tuple<T1, T2>
+	public class Tuple<T1, T2> : SBSTuple<T1, T2>
 	{
-		public T1 First;
-		public T2 Second;
-
-		public Tuple(T1 first, T2 second)
+		public Tuple(T1 first, T2 second) : base(first, second)
 		{
-			First = first;
-			Second = second;
 		}
 	}
 }
