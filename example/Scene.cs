@@ -244,7 +244,7 @@ public static class Scene
 		recipe.cakeButton = Button("CakeButton", cake, 0, 0, 2.5f, 2.5f, null, null);
 		Obj("CakePlaceholder", cake, 0, 0, 0);
 		Sprited("glow_cupcake", cake, 0, 0);
-		recipe.box = Obj("Box", cake, 0, 0, 0).AddComponent<Animation>();
+		recipe.box = Sprited("Box", cake, 0, 0).gameObject.AddComponent<Animation>();
 		AnimationClip open = new AnimationClip();
 		open.name = "box_open";
 		open.length = 1;

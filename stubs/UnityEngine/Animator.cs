@@ -9,7 +9,6 @@ public struct AnimatorStateInfo
 	public int nameHash;
 	public float normalizedTime, length;
 	public bool loop;
-	public bool IsName(string name) { int h = Animator.StringToHash(name); return h != 0 && (h == nameHash || h == shortHash); }
 }
 
 public class Animator : Behaviour
@@ -19,7 +18,6 @@ public class Animator : Behaviour
 	class Controller { public List<State> states = new(); public List<Transition> transitions = new(); }
 	Controller ctrl = new Controller();
 	public float speed = 1;
-	public bool applyRootMotion;
 	[NonSerialized] State cur, next;
 	[NonSerialized] float time, nextTime, blend, blendDuration;
 	[NonSerialized] HashSet<int> triggers = new();
@@ -124,7 +122,6 @@ public class Animator : Behaviour
 				.FirstOrDefault(x => (x.from != null || x.to != cur) && Ready(x));
 			if (tr != null) { if (tr.trigger != 0) triggers.Remove(tr.trigger); Go(tr.to, tr.duration, 0); }
 		}
-		if (applyRootMotion) transform.position += delta;
 	}
 	internal override void Tick(float dt) => Update(dt);
 }

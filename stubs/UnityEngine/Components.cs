@@ -9,7 +9,6 @@ public class Renderer : Component
 	Material[] mats = new Material[0];
 	[NonSerialized] bool instanced;
 	public int sortingOrder;
-	public string sortingLayerName = "Default";
 	public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])(value ?? new Material[0]).Clone(); }
 	public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
 	public Material material
@@ -117,7 +116,6 @@ public class Animation : Behaviour
 	public AnimationClip clip;
 	public WrapMode wrapMode;
 	public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
-	public int GetClipCount() => states.Count;
 	public void AddClip(AnimationClip clip, string newName)
 	{
 		states.RemoveAll(s => s.name == newName);
@@ -125,7 +123,6 @@ public class Animation : Behaviour
 		if (this.clip == null) this.clip = clip;
 	}
 	public bool isPlaying => states.Any(s => s.enabled);
-	public bool IsPlaying(string name) => this[name]?.enabled == true;
 	public bool Play() => clip != null && Play(states.FirstOrDefault(s => s.clip == clip)?.name ?? clip.name);
 	public bool Play(string animation)
 	{
@@ -154,7 +151,6 @@ public class Camera : Behaviour
 	public int cullingMask = -1;
 	public bool orthographic = true;
 	public float orthographicSize = 5, fieldOfView = 60, depth;
-	public static Camera main => Host.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.on && c.CompareTag("MainCamera"));
 	public Vector3 ScreenToWorldPoint(Vector3 p)
 	{
 		float h = Screen.height / 2f;

@@ -31,8 +31,6 @@ public static class Input
 	internal static Queue<(int kind, Vector2 pos)> q = new();
 	static bool md, mh, mu; static Vector2 pos, delta; static TouchPhase ph;
 	public static bool GetKeyDown(KeyCode key) => down.Contains(key) || key == KeyCode.Mouse0 && md;
-	public static bool GetKey(KeyCode key) => down.Contains(key) || key == KeyCode.Mouse0 && mh;
-	public static bool GetKeyUp(KeyCode key) => up.Contains(key) || key == KeyCode.Mouse0 && mu;
 	public static bool GetMouseButtonDown(int button) => button == 0 && md;
 	public static bool GetMouseButton(int button) => button == 0 && mh;
 	public static bool GetMouseButtonUp(int button) => button == 0 && mu;
@@ -114,14 +112,7 @@ public static class PlayerPrefs
 		}
 	}
 	public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-	public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-	public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 	public static void SetInt(string key, int value) => D[key] = value;
-	public static void SetFloat(string key, float value) => D[key] = value;
-	public static void SetString(string key, string value) => D[key] = value ?? "";
-	public static bool HasKey(string key) => D.ContainsKey(key);
-	public static void DeleteKey(string key) => D.Remove(key);
-	public static void DeleteAll() => D.Clear();
 	public static void Save()
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(PathName)));

@@ -10,17 +10,15 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 namespace UnityEngine;
 public class YieldInstruction { }
-public sealed class WaitForSeconds : YieldInstruction { internal float s; public WaitForSeconds(float seconds) { s = seconds; } }
 public sealed class WaitForFixedUpdate : YieldInstruction { }
 public sealed class WaitForEndOfFrame : YieldInstruction { }
 public class AsyncOperation : YieldInstruction
 {
 	public bool isDone { get; internal set; }
-	public float progress => isDone ? 1 : 0;
 }
 public sealed class Coroutine : YieldInstruction
 {
-	internal MonoBehaviour owner; internal IEnumerator it; internal object wait; internal float until; internal int frame;
+	internal MonoBehaviour owner; internal IEnumerator it; internal object wait; internal int frame;
 	internal bool done; internal Coroutine waiter;
 }
 
@@ -193,12 +191,11 @@ public static class Host
 		catch (Exception e) when (e is TargetInvocationException || e is ArgumentException) { Report(e); }
 		return true;
 	}
-	internal static void Send(GameObject g, string m, object v, SendMessageOptions o, bool down)
+	internal static void Send(GameObject g, string m, object v, SendMessageOptions o)
 	{
 		if (!g.activeInHierarchy) return;
 		bool any = false;
-		foreach (var go in down ? g.GetComponentsInChildren<Transform>().Select(t => t.go).ToArray() : new[] { g })
-			foreach (var b in go.comps.OfType<MonoBehaviour>().ToArray()) any |= Call(b, m, v);
+		foreach (var b in g.comps.OfType<MonoBehaviour>().ToArray()) any |= Call(b, m, v);
 		if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
 	}
 
@@ -225,7 +222,6 @@ public static class Host
 			object y = c.it.Current; c.frame = Time.frameCount; c.wait = y;
 			if (y is IEnumerator ie) { var s = new Coroutine { owner = c.owner, it = ie, waiter = c }; c.wait = s; cos.Add(s); Advance(s); return; }
 			if (y is Coroutine s2) { if (s2.done) continue; s2.waiter = c; }
-			if (y is WaitForSeconds ws) c.until = Time.time + ws.s;
 			return;
 		}
 	}
@@ -237,7 +233,7 @@ public static class Host
 			if (!c.owner || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
 			var w = c.wait;
 			bool ready = kind == 0 ? w is WaitForFixedUpdate : kind == 2 ? w is WaitForEndOfFrame :
-				c.frame < Time.frameCount && (w is WaitForSeconds ? Time.time >= c.until : w is AsyncOperation a ? a.isDone :
+				c.frame < Time.frameCount && (w is AsyncOperation a ? a.isDone :
 				w is Coroutine s ? s.done : !(w is WaitForFixedUpdate || w is WaitForEndOfFrame));
 			if (ready) Advance(c);
 		}

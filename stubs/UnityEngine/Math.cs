@@ -46,7 +46,6 @@ public struct Vector3
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => Mathf.Sqrt(sqrMagnitude);
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public void Normalize() => this = normalized;
 	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 	public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -143,14 +142,6 @@ public struct Quaternion
 		angle = 2 * Mathf.Acos(c) * Mathf.Rad2Deg;
 		axis = s < 1e-5f ? Vector3.right : new(x / s, y / s, z / s);
 	}
-	public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-	{
-		t = Mathf.Clamp01(t); float d = Dot(a, b), ka = 1 - t, kb = d < 0 ? -t : t;
-		d = Mathf.Abs(d);
-		if (d < 0.9995f) { float th = Mathf.Acos(d), s = Mathf.Sin(th); ka = Mathf.Sin((1 - t) * th) / s; kb = Mathf.Sin(t * th) / s * Mathf.Sign(kb); }
-		var q = new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb);
-		float m = Mathf.Sqrt(Dot(q, q)); return new(q.x / m, q.y / m, q.z / m, q.w / m);
-	}
 	public static Quaternion operator *(Quaternion a, Quaternion b) => new(
 		a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 		a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -169,10 +160,8 @@ public struct Color
 	public float r, g, b, a;
 	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	public static Color white => new(1, 1, 1);
-	public static Color black => new(0, 0, 0);
 	public static Color clear => new(0, 0, 0, 0);
 	public static Color red => new(1, 0, 0);
-	public static Color green => new(0, 1, 0);
 	public static Color blue => new(0, 0, 1);
 	public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 	public static Color operator *(Color c, float d) => new(c.r * d, c.g * d, c.b * d, c.a * d);
@@ -186,8 +175,6 @@ public struct Rect
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	public Vector2 center => new(x + width / 2, y + height / 2);
 	public Vector2 size => new(width, height);
-	public float xMin => x; public float yMin => y; public float xMax => x + width; public float yMax => y + height;
-	public bool Contains(Vector2 p) => p.x >= x && p.x < xMax && p.y >= y && p.y < yMax;
 }
 
 [Serializable]
@@ -246,19 +233,14 @@ public static class Mathf
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Floor(float f) => MathF.Floor(f);
 	public static float Round(float f) => MathF.Round(f);
-	public static int FloorToInt(float f) => (int)MathF.Floor(f);
-	public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	public static int RoundToInt(float f) => (int)MathF.Round(f);
 	public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
 	public static float MoveTowards(float a, float b, float maxDelta) => Abs(b - a) <= maxDelta ? b : a + Sign(b - a) * maxDelta;
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-44f);
 }
 
 public static class Random
 {
-	static int s = Environment.TickCount;
-	static System.Random r = new(s);
-	public static int seed { get => s; set => r = new(s = value); }
+	static System.Random r = new();
 	public static float value => (float)r.NextDouble();
 	public static float Range(float min, float max) => min + (max - min) * value;
 	public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);

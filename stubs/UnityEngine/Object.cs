@@ -11,7 +11,6 @@ public class Object
 	internal bool dead;
 	string n = "";
 	public virtual string name { get => n; set => n = value; }
-	public int GetInstanceID() => id;
 	public override string ToString() => name + " (" + GetType().Name + ")";
 	public override bool Equals(object o) => o is Object x ? this == x : o == null && !this;
 	public override int GetHashCode() => id;
@@ -24,7 +23,6 @@ public class Object
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation);
 	public static void Destroy(Object obj, float t = 0) => Host.DestroyLater(obj, t);
 	public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Host.DestroyNow(obj);
-	public static void DontDestroyOnLoad(Object obj) { }
 	public static Object FindObjectOfType(Type t) => Host.FindAll(t).FirstOrDefault();
 	public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 	public static T[] FindObjectsOfType<T>() where T : Object => Host.FindAll(typeof(T)).Cast<T>().ToArray();
@@ -70,9 +68,8 @@ public sealed class GameObject : Object
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Walk(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
 	public T GetComponentInChildren<T>() => Walk(false).SelectMany(g => g.comps.OfType<T>()).FirstOrDefault();
 	public T GetComponentInParent<T>() { for (var t = tr; t != null; t = t.p) { var c = t.go.GetComponent<T>(); if (c != null) return c; } return default; }
-	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => Host.Send(this, methodName, value, options, false);
-	public void SendMessage(string methodName, SendMessageOptions options) => Host.Send(this, methodName, null, options, false);
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = 0) => Host.Send(this, methodName, value, options, true);
+	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => Host.Send(this, methodName, value, options);
+	public void SendMessage(string methodName, SendMessageOptions options) => Host.Send(this, methodName, null, options);
 	static bool Match(Transform t, string[] p, int i, bool rooted) => t.name == p[i] && (i == 0 ? !rooted || t.p == null : t.p != null && Match(t.p, p, i - 1, rooted));
 	public static GameObject Find(string name)
 	{
@@ -80,7 +77,6 @@ public sealed class GameObject : Object
 		return Host.Scene().FirstOrDefault(g => Match(g.tr, p, p.Length - 1, name.StartsWith("/")));
 	}
 	public static GameObject FindGameObjectWithTag(string tag) => Host.Scene().FirstOrDefault(g => g.tag == tag);
-	public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Scene().Where(g => g.tag == tag).ToArray();
 }
 
 public class Component : Object
@@ -101,21 +97,18 @@ public class Component : Object
 	public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => go.SendMessage(methodName, value, options);
 	public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = 0) => go.BroadcastMessage(methodName, value, options);
 	public Rigidbody rigidbody => GetComponent<Rigidbody>();
 	public Camera camera => GetComponent<Camera>();
 	public Renderer renderer => GetComponent<Renderer>();
 	public Collider collider => GetComponent<Collider>();
 	public Animation animation => GetComponent<Animation>();
 	public AudioSource audio => GetComponent<AudioSource>();
-	public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 }
 
 public class Behaviour : Component
 {
 	internal bool en = true, on;
 	public bool enabled { get => en; set { en = value; Host.Refresh(this); } }
-	public bool isActiveAndEnabled => on;
 	internal virtual void Switched() { }
 }
 
@@ -123,8 +116,6 @@ public class MonoBehaviour : Behaviour
 {
 	internal override void Switched() => Host.Call(this, on ? "OnEnable" : "OnDisable");
 	public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCo(this, routine);
-	public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-	public void StopAllCoroutines() => Host.StopAll(this);
 }
 
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -8,7 +8,6 @@ public class Collider : Component
 {
 	public bool enabled = true, isTrigger;
 	public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-	public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 	internal static float Max(Vector3 s) => Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 }
 public class SphereCollider : Collider
@@ -26,7 +25,6 @@ public class CharacterController : Collider
 {
 	public Vector3 center;
 	public float radius = 0.5f, height = 2;
-	public bool isGrounded => false;
 	public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
 }
 
@@ -47,34 +45,22 @@ public class BoxCollider2D : Collider2D
 }
 public class PolygonCollider2D : Collider2D
 {
-	List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
-	public Vector2[] points { get => paths[0]; set => paths[0] = value ?? new Vector2[0]; }
-	public int pathCount
-	{
-		get => paths.Count;
-		set { while (paths.Count < value) paths.Add(new Vector2[0]); if (value >= 0 && value < paths.Count) paths.RemoveRange(value, paths.Count - value); }
-	}
-	public Vector2[] GetPath(int index) => paths[index];
-	public void SetPath(int index, Vector2[] points) { if (index >= pathCount) pathCount = index + 1; paths[index] = points ?? new Vector2[0]; }
+	public Vector2[] points = new Vector2[0];
 	public override bool OverlapPoint(Vector2 point)
 	{
-		Vector2 l = Local(point); bool inside = false;
-		foreach (var p in paths)
-			for (int i = 0, j = p.Length - 1; i < p.Length; j = i++)
-				if ((p[i].y > l.y) != (p[j].y > l.y) && l.x < (p[j].x - p[i].x) * (l.y - p[i].y) / (p[j].y - p[i].y) + p[i].x) inside = !inside;
+		Vector2 l = Local(point); bool inside = false; var p = points;
+		for (int i = 0, j = p.Length - 1; i < p.Length; j = i++)
+			if ((p[i].y > l.y) != (p[j].y > l.y) && l.x < (p[j].x - p[i].x) * (l.y - p[i].y) / (p[j].y - p[i].y) + p[i].x) inside = !inside;
 		return inside;
 	}
 }
 
 public class Rigidbody : Component
 {
-	public Vector3 velocity, angularVelocity;
+	public Vector3 velocity;
 	public bool isKinematic, useGravity = true;
-	public float mass = 1;
 	public Vector3 position { get => transform.position; set => transform.position = value; }
 	public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-	public void MovePosition(Vector3 position) => this.position = position;
-	public void MoveRotation(Quaternion rotation) => this.rotation = rotation;
 }
 
 public static class Physics

@@ -17,7 +17,6 @@ public class Transform : Component, IEnumerable
 	public Quaternion rotation { get => p == null ? lr : p.rotation * lr; set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
 	public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
 	public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-	public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 	public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 	public Vector3 right => rotation * Vector3.right;
 	public Vector3 up => rotation * Vector3.up;
@@ -32,8 +31,6 @@ public class Transform : Component, IEnumerable
 		Host.ActiveChanged(go, was);
 	}
 	public Transform root => p == null ? this : p.root;
-	public int childCount => kids.Count;
-	public Transform GetChild(int index) => kids[index];
 	public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	public Transform Find(string name)
 	{
@@ -44,14 +41,10 @@ public class Transform : Component, IEnumerable
 	public Transform FindChild(string name) => Find(name);
 	public Vector3 TransformPoint(Vector3 v) { v = lp + lr * Vector3.Scale(ls, v); return p == null ? v : p.TransformPoint(v); }
 	public Vector3 InverseTransformPoint(Vector3 v) { if (p != null) v = p.InverseTransformPoint(v); return Div(Quaternion.Inverse(lr) * (v - lp), ls); }
-	public Vector3 TransformDirection(Vector3 d) => rotation * d;
-	public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 	public void LookAt(Vector3 worldPosition, Vector3 worldUp = default)
 	{
 		Vector3 d = worldPosition - position;
 		if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp == Vector3.zero ? Vector3.up : worldUp);
 	}
 	public void Rotate(Vector3 eulerAngles) => lr = lr * Quaternion.Euler(eulerAngles);
-	public void Translate(Vector3 translation) => position += TransformDirection(translation);
-	public bool IsChildOf(Transform t) { for (var x = this; x != null; x = x.p) if (x == t) return true; return false; }
 }
