@@ -34,6 +34,10 @@ public class DecorationTests : SceneTest
 
 		Run("drag " + Pile + "2 0 100");
 		Assert.Same(copy, Assert.Single(Copies()));
+
+		Run("send " + Pile + "1 OnConfirmCookLab");
+		Assert.Null(Sample(1));
+		Assert.Equal("cupcake_berry", copy.transform.parent.name);
 	}
 
 	[Fact]
