@@ -7,15 +7,8 @@ public class Renderer : Component
 {
 	public bool enabled = true;
 	Material[] mats = new Material[0];
-	[NonSerialized] bool instanced;
 	public int sortingOrder;
 	public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])(value ?? new Material[0]).Clone(); }
-	public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
-	public Material material
-	{
-		get { if (!instanced && sharedMaterial != null) { sharedMaterial = new Material(sharedMaterial); instanced = true; } return sharedMaterial; }
-		set { sharedMaterial = value; instanced = true; }
-	}
 }
 public class MeshRenderer : Renderer { }
 public class SpriteRenderer : Renderer
@@ -29,16 +22,13 @@ public class Texture2D : Texture { public Texture2D(int width, int height) { thi
 
 public class Sprite : Object
 {
-	public Texture2D texture;
-	public Rect rect;
 	public Bounds bounds;
-	public float pixelsPerUnit;
 	public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
 	{
 		var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
 		return new Sprite
 		{
-			texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture ? texture.name : "",
+			name = texture ? texture.name : "",
 			bounds = new Bounds(new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0), size)
 		};
 	}
@@ -46,37 +36,31 @@ public class Sprite : Object
 
 public class Material : Object
 {
-	public Color color = Color.white;
-	public Texture mainTexture;
-	public Shader shader;
 	public Material(string name) { this.name = name; }
-	public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
 }
 
 public class AudioClip : Object
 {
 	public float length { get; private set; }
-	public int samples, channels, frequency;
 	public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
-		new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+		new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
 }
 
 public class AudioSource : Behaviour
 {
 	public AudioClip clip;
-	public float volume = 1, pitch = 1;
-	public bool loop, mute, playOnAwake = true;
-	[NonSerialized] bool playing, paused;
+	public float volume = 1;
+	public bool loop, playOnAwake = true;
+	[NonSerialized] bool playing;
 	[NonSerialized] public float time;
-	public bool isPlaying => playing && !paused;
-	public void Play() { playing = true; paused = false; time = 0; }
-	public void Stop() { playing = paused = false; time = 0; }
-	public void Pause() => paused = true;
+	public bool isPlaying => playing;
+	public void Play() { playing = true; time = 0; }
+	public void Stop() { playing = false; time = 0; }
 	internal override void Switched() { if (on && playOnAwake && clip) Play(); else if (!on) Stop(); }
 	internal override void Tick(float dt)
 	{
 		if (!isPlaying) return;
-		time += dt * pitch;
+		time += dt;
 		if (!loop && clip && clip.length > 0 && time >= clip.length) Stop();
 	}
 }
@@ -84,20 +68,16 @@ public class AudioSource : Behaviour
 public class ParticleSystem : Component
 {
 	public float playbackSpeed = 1;
-	[NonSerialized] public float time;
 	[NonSerialized] bool playing;
 	public bool isPlaying => playing;
 	public void Play(bool withChildren = true) => playing = true;
 	public void Stop(bool withChildren = true) => playing = false;
 	public void Clear(bool withChildren = true) { }
-	internal override void Tick(float dt) { if (playing) time += dt * playbackSpeed; }
 }
 
-public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 public class AnimationClip : Object
 {
 	public float length;
-	public WrapMode wrapMode;
 }
 [Serializable]
 public class AnimationState
@@ -106,7 +86,6 @@ public class AnimationState
 	public AnimationClip clip;
 	public float time, speed = 1;
 	public bool enabled;
-	public WrapMode wrapMode;
 	public float length => clip ? clip.length : 0;
 	public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
 }
@@ -114,12 +93,11 @@ public class Animation : Behaviour
 {
 	List<AnimationState> states = new();
 	public AnimationClip clip;
-	public WrapMode wrapMode;
 	public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
 	public void AddClip(AnimationClip clip, string newName)
 	{
 		states.RemoveAll(s => s.name == newName);
-		states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
+		states.Add(new AnimationState { name = newName, clip = clip });
 		if (this.clip == null) this.clip = clip;
 	}
 	public bool isPlaying => states.Any(s => s.enabled);
@@ -129,19 +107,18 @@ public class Animation : Behaviour
 		var st = this[animation];
 		if (st == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
 		foreach (var s in states) if (s != st) { s.enabled = false; s.time = 0; }
-		if (!Loops(st) && st.time >= st.length) st.time = 0;
+		if (st.time >= st.length) st.time = 0;
 		return st.enabled = true;
 	}
 	public void Rewind() { foreach (var s in states) s.time = 0; }
 	public void Sample() { }
 	public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0; } }
-	bool Loops(AnimationState s) { var w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; }
 	internal override void Tick(float dt)
 	{
 		foreach (var s in states.Where(s => s.enabled))
 		{
 			s.time += dt * s.speed;
-			if (!Loops(s) && s.time >= s.length) { s.time = s.length; s.enabled = false; }
+			if (s.time >= s.length) { s.time = s.length; s.enabled = false; }
 		}
 	}
 }
@@ -150,7 +127,7 @@ public class Camera : Behaviour
 {
 	public int cullingMask = -1;
 	public bool orthographic = true;
-	public float orthographicSize = 5, fieldOfView = 60, depth;
+	public float orthographicSize = 5;
 	public Vector3 ScreenToWorldPoint(Vector3 p)
 	{
 		float h = Screen.height / 2f;

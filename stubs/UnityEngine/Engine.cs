@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 namespace UnityEngine;
 public static class Time
 {
-	public static float deltaTime, fixedDeltaTime = 0.02f, time, timeScale = 1, realtimeSinceStartup, unscaledDeltaTime;
+	public static float deltaTime, fixedDeltaTime = 0.02f, time;
 	public static int frameCount;
 }
 
@@ -130,5 +130,4 @@ public class Shader : Object
 	public static void SetGlobalFloat(string propertyName, float value) => floats[propertyName] = value;
 	public static float GetGlobalFloat(string propertyName) => floats.TryGetValue(propertyName, out var v) ? v : 0;
 	public static void WarmupAllShaders() { }
-	public static Shader Find(string name) => new Shader { name = name };
 }

@@ -27,7 +27,7 @@ public static class Host
 	public static bool ThrowExceptions { get; set; }
 	internal static List<GameObject> all = new();
 	static List<Coroutine> cos = new();
-	static List<(Object o, float t)> doomed = new();
+	static List<Object> doomed = new();
 	static Dictionary<string, Action> levels = new();
 	static List<(AsyncOperation op, Action build)> loads = new();
 	static Dictionary<(Type, string), MethodInfo> cache = new();
@@ -61,10 +61,9 @@ public static class Host
 	public static void Quit() { foreach (var b in Live(false)) Call(b, "OnApplicationQuit"); PlayerPrefs.Save(); }
 	public static void Run(float seconds) { for (int n = (int)Math.Ceiling(seconds * 60 - 1e-3); n > 0; n--) Step(); }
 
-	public static void Step(float dt = 1f / 60)
+	public static void Step(float d = 1f / 60)
 	{
-		float d = dt * Time.timeScale;
-		Time.unscaledDeltaTime = dt; Time.deltaTime = d; Time.time += d; Time.realtimeSinceStartup += dt; Time.frameCount++;
+		Time.deltaTime = d; Time.time += d; Time.frameCount++;
 		Input.Latch();
 		foreach (var l in loads.ToArray())
 		{
@@ -83,11 +82,10 @@ public static class Host
 		Starts(); Phase("Update"); Resume(1);
 		foreach (var g in Scene()) foreach (var c in g.comps.ToArray()) if (!c.dead && (!(c is Behaviour b) || b.on)) c.Tick(d);
 		Phase("LateUpdate"); Resume(2);
-		for (bool any = true; any;)
+		while (doomed.Count > 0)
 		{
-			var now = doomed.Where(x => x.t <= Time.time).ToList(); any = now.Count > 0;
-			doomed.RemoveAll(now.Contains);
-			foreach (var x in now) DestroyNow(x.o);
+			var now = doomed.ToList(); doomed.Clear();
+			foreach (var o in now) DestroyNow(o);
 		}
 	}
 
@@ -95,8 +93,7 @@ public static class Host
 	{
 		foreach (var g in all) { g.dead = true; foreach (var c in g.comps) c.dead = true; }
 		all.Clear(); cos.Clear(); doomed.Clear(); levels.Clear(); loads.Clear(); cache.Clear(); acc = 0;
-		Time.deltaTime = Time.time = Time.realtimeSinceStartup = Time.unscaledDeltaTime = 0; Time.frameCount = 0;
-		Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
+		Time.deltaTime = Time.time = 0; Time.frameCount = 0; Time.fixedDeltaTime = 0.02f;
 		Input.Reset(); Shader.Reset(); Physics.Reset(); PlayerPrefs.Reload();
 		Screen.width = 640; Screen.height = 960; Screen.sleepTimeout = SleepTimeout.SystemSetting;
 	}
@@ -131,7 +128,7 @@ public static class Host
 	}
 
 	// destruction
-	internal static void DestroyLater(Object o, float t) { if (!(o is null)) doomed.Add((o, Time.time + t)); }
+	internal static void DestroyLater(Object o) { if (!(o is null)) doomed.Add(o); }
 	internal static void DestroyNow(Object o)
 	{
 		if (o is null || o.dead) return;

@@ -21,7 +21,7 @@ public class Object
 	internal Object Copy() { var c = (Object)MemberwiseClone(); c.id = ++ids; c.name = name + "(Clone)"; return c; }
 	public static Object Instantiate(Object original) => Host.Clone(original, null, null);
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation);
-	public static void Destroy(Object obj, float t = 0) => Host.DestroyLater(obj, t);
+	public static void Destroy(Object obj) => Host.DestroyLater(obj);
 	public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Host.DestroyNow(obj);
 	public static Object FindObjectOfType(Type t) => Host.FindAll(t).FirstOrDefault();
 	public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));

@@ -71,8 +71,6 @@ public static class Physics
 	internal static void Reset() { gravity = new Vector3(0, -9.81f, 0); inside.Clear(); }
 	static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
-	public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-		Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 	{
 		hitInfo = default; bool any = false; float best = maxDistance;
