@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -53,8 +52,8 @@ public static class Program
 			Host.Step();
 			break;
 		case "send":
-			GameObject target = Find(words[1]);
-			target.SendMessage(words[2], words.Length > 3 ? Argument(target, words[2], words[3]) : null);
+			// The engine stand-in turns the argument into the parameter's type.
+			Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
 			Host.Step();
 			break;
 		case "look":
@@ -117,29 +116,6 @@ public static class Program
 		}
 		Host.TouchUp();
 		Host.Step();
-	}
-
-	/// <summary>
-	/// The argument turned into the parameter type of the first method of that name on the object.
-	/// </summary>
-	static object Argument(GameObject target, string method, string text)
-	{
-		foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
-		{
-			for (Type type = behaviour.GetType(); type != null; type = type.BaseType)
-			{
-				foreach (MethodInfo info in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-				{
-					ParameterInfo[] parameters = info.GetParameters();
-					if (info.Name == method && parameters.Length == 1)
-					{
-						Type parameter = parameters[0].ParameterType;
-						return parameter.IsEnum ? Enum.Parse(parameter, text) : Convert.ChangeType(text, parameter, CultureInfo.InvariantCulture);
-					}
-				}
-			}
-		}
-		return text;
 	}
 
 	static string Tint(Color color)

@@ -89,13 +89,13 @@ public static class Gizmos
 
 public static class PlayerPrefs
 {
-	static Dictionary<string, object> d;
+	static Dictionary<string, int> d;
 	static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 	static string PathName => Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") is string s && s != "" ? s : "playerprefs.prefs";
 	internal static void Reload() => d = null;
-	static string Esc(object o) => Convert.ToString(o is float f ? f.ToString("R", inv) : o, inv).Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+	static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
 	static string Unesc(string s) => Regex.Replace(s, @"\\(.)", m => m.Value[1] switch { 't' => "\t", 'n' => "\n", 'r' => "\r", var c => c.ToString() });
-	static Dictionary<string, object> D
+	static Dictionary<string, int> D
 	{
 		get
 		{
@@ -104,19 +104,17 @@ public static class PlayerPrefs
 			foreach (var l in File.Exists(PathName) ? File.ReadAllLines(PathName) : new string[0])
 			{
 				var p = l.Split('\t');
-				if (p.Length < 3) continue;
-				var v = Unesc(p[2]);
-				d[Unesc(p[0])] = p[1] == "int" ? int.Parse(v, inv) : p[1] == "float" ? float.Parse(v, inv) : v;
+				if (p.Length == 2) d[Unesc(p[0])] = int.Parse(p[1], inv);
 			}
 			return d;
 		}
 	}
-	public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+	public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) ? v : defaultValue;
 	public static void SetInt(string key, int value) => D[key] = value;
 	public static void Save()
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(PathName)));
-		File.WriteAllLines(PathName, D.Select(kv => Esc(kv.Key) + "\t" + (kv.Value is int ? "int" : kv.Value is float ? "float" : "string") + "\t" + Esc(kv.Value)));
+		File.WriteAllLines(PathName, D.Select(kv => Esc(kv.Key) + "\t" + kv.Value.ToString(inv)));
 	}
 }
 
