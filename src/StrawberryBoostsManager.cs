@@ -238,11 +238,13 @@ public class StrawberryBoostsManager : Manager<StrawberryBoostsManager>
 			int currentPlayerCurrency = StrawberryPersistentData.Instance.GetTotalCoins();
 			foreach (BoostData boost in boosts)
 			{
-				// Every affordable boost resets the prompt, so the last one in the array wins.
+				// The first affordable boost in the array is prompted, so the same boost keeps its
+				// counters from session to session.
 				if (boost.IsUpgradable() && boost.GetCurrentPrice() <= currentPlayerCurrency)
 				{
 					boostToShowAfterReward.Reset(boost, StrawberryDataLoader.Instance.GetLocaleString("popup_boostenforcing_generic"));
 					found = true;
+					break;
 				}
 			}
 		}

@@ -109,7 +109,7 @@ public class StrawberryPoolObject : NeverendingPoolObject<StrawberryObjects>
 
 	private void PoolObject_BeforeRemoving()
 	{
-		if ((null == placeholder) || (null == materialSwitches) || (materialSwitches.Length == 0))
+		if ((null == placeholder) || (null == materialSwitches) || (materialSwitches.Length == 0) || (null == matChanged))
 		{
 			return;
 		}

@@ -309,6 +309,12 @@ public class StrawberryPuppy : MonoBehaviour
 			// never applied later.
 			ExtractVelocitiesFromAnimation(1.0f / Time.fixedDeltaTime, out animLinVel, out animAngVel);
 		}
+		else
+		{
+			// Root motion outside a jump is dropped each step, so it never lands in a jump's first step.
+			totalDeltaPos = Vector3.zero;
+			totalDeltaRot = Quaternion.identity;
+		}
 		
 		if (TimeManager.Instance.MasterSource.IsPaused || TimeManager.Instance.MasterSource.TimeMultiplier < 0.0001f)
 		{

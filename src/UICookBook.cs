@@ -406,11 +406,11 @@ public class UICookBook : MonoBehaviour
         float totalTime = TimeManager.Instance.MasterSource.TotalTime;
         
        // Refreshes when a drag has settled onto a new snap slot, when a drag ends on the same
-       // slot, or while the scroller is active.
+       // slot, or when the scroller turns active.
        if((!recipeScroller.IsDragging
           && ((recipeScroller.snapX != currentScrollerSnapX && recipeScroller.OffsetVelocity.sqrMagnitude < 200.0f) 
           || (wasDragging && recipeScroller.snapX == currentScrollerSnapX)))
-          || (!wasActive || recipeScroller.gameObject.activeInHierarchy))
+          || (!wasActive && recipeScroller.gameObject.activeInHierarchy))
         {
             UpdateRecipes();
             // Shifts the tracked offset by one spacing towards the current offset.

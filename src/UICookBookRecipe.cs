@@ -49,6 +49,8 @@ public class UICookBookRecipe : MonoBehaviour
 	protected Transform					fruitButtonsContainer;
 	protected Vector3					fruitButtonsContainerLocPos;
 	protected Vector3					fruitButtonsContainerLocPosDown;
+	protected Vector3					fruitButtonsContainerStartLocPos,
+										fruitElementStartLocPos;
 
 	public Animation					box;
 
@@ -279,6 +281,10 @@ public class UICookBookRecipe : MonoBehaviour
 	{
 		float scaling = UIManager.Instance.GetScaling(UILayoutAndScaling.ScalingType.Fit).x;
 
+		// Each layout starts from the positions read in Awake, so a refill does not build on the last.
+		fruitButtonsContainer.localPosition = fruitButtonsContainerStartLocPos;
+		fruitElement[0].parent.transform.localPosition = fruitElementStartLocPos;
+
 		switch (numButtons)
 		{
 		case 1:
@@ -369,6 +375,8 @@ public class UICookBookRecipe : MonoBehaviour
 
 		fruitButtonsContainerLocPos = fruitButtonsContainer.localPosition;
 		fruitButtonsContainerLocPosDown = fruitButtonsContainerLocPos - Vector3.up * 2.5f;
+		fruitButtonsContainerStartLocPos = fruitButtonsContainerLocPos;
+		fruitElementStartLocPos = fruitElement[0].parent.transform.localPosition;
 	}
 
 	void OnEnable ()

@@ -71,6 +71,20 @@ public class CookBookTests : SceneTest
 	}
 
 	[Fact]
+	public void ASingleFruitCardKeepsItsLayoutWhenFilledAgain()
+	{
+		Run(Cupcakes, "wait 1");
+		UICookBookRecipe card = System.Array.Find(Find<UIScroller>("UIRoot/CookBookPage/RecipeScroller").GetComponentsInChildren<UICookBookRecipe>(true),
+			c => !c.transform.FindChild("CakePopupElements/FruitElement2").gameObject.activeSelf);
+		Transform buttons = card.transform.FindChild("FruitButtons"), fruit = card.transform.FindChild("CakePopupElements/FruitElement1");
+		card.FillIngredients();
+		Vector3 buttonsAt = buttons.localPosition, fruitAt = fruit.localPosition;
+		card.FillIngredients();
+		Assert.Equal(buttonsAt, buttons.localPosition);
+		Assert.Equal(fruitAt, fruit.localPosition);
+	}
+
+	[Fact]
 	public void DraggingTheScrollerSnapsToTheNeighbouringRecipe()
 	{
 		Run(Cupcakes, "wait 0.2");

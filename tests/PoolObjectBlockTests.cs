@@ -51,7 +51,10 @@ public class PoolObjectBlockTests : SceneTest
 		block.activeConfigurationIndex = 0;
 		Assert.Equal(M, Place(Coin(), at));
 		block.activeConfigurationIndex = -1;
-		Assert.Equal(M, Place(Coin(), at));
+		coin = Coin();
+		Assert.Equal(M, Place(coin, at));
+		coin.PoolCollection.Free(coin);
+		Assert.Equal(M, Mats(coin));
 	}
 
 	static StrawberryBlockData Block(string name, params string[] layers)

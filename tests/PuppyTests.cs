@@ -34,6 +34,11 @@ public class PuppyTests : SceneTest
 		Run("wait 1");
 		Assert.InRange(player.position.z - At.z, 1.3f, 1.7f);
 		Assert.Equal(1.5f, dog.animator.speed);
+		// Root motion of the run is not carried into the jump's first step.
+		dog.animator.SetMotion("Running", Vector3.up);
+		Run("wait 1", "send Puppy OnPlayerJump", "wait 0.1");
+		Assert.Equal("Jumping", State);
+		Assert.InRange(At.y, 0, 0.25f);
 	}
 
 	[Fact]
