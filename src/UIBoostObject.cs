@@ -126,11 +126,11 @@ public class UIBoostObject : MonoBehaviour
 			// the next level's price.
 			int cost = currentBoost.GetCurrentPrice();
 			// UPDATE COINS COUNT
-			int tmp_coins = StrawberryPersistentData.Instance.GetTotalCoins();
+			int totalCoins = StrawberryPersistentData.Instance.GetTotalCoins();
 			// Upgrade takes the coin total by reference; the changed total is saved back
 			// afterwards.
-			currentBoost.Upgrade(ref tmp_coins);
-			StrawberryPersistentData.Instance.SetTotalCoins(tmp_coins);
+			currentBoost.Upgrade(ref totalCoins);
+			StrawberryPersistentData.Instance.SetTotalCoins(totalCoins);
 			// The active page may have no UpdateCoins handler, hence DontRequireReceiver.
 			UIManager.Instance.ActivePage.SendMessage("UpdateCoins", SendMessageOptions.DontRequireReceiver);
 

@@ -11,11 +11,11 @@ public class UIButtonChangeState : MonoBehaviour
 	
 	void Awake ()
 	{
-		UIButton	tmp = gameObject.GetComponent<UIButton>();
+		UIButton	button = gameObject.GetComponent<UIButton>();
 		
 		// Matches the icons to the state the button already has, since the events below only
 		// report later changes.
-		if (tmp.State == UIButton.StateType.Disabled)
+		if (button.State == UIButton.StateType.Disabled)
 		{
 			normalIcon.SetActive(false);
 			disabledIcon.SetActive(true);
@@ -26,8 +26,8 @@ public class UIButtonChangeState : MonoBehaviour
 			disabledIcon.SetActive(false);
 		}
 		
-		tmp.onEnableEvent.AddTarget(gameObject, "Signal_OnButtonEnabled");
-		tmp.onDisableEvent.AddTarget(gameObject, "Signal_OnButtonDisabled");
+		button.onEnableEvent.AddTarget(gameObject, "Signal_OnButtonEnabled");
+		button.onDisableEvent.AddTarget(gameObject, "Signal_OnButtonDisabled");
 	}
 	
 	void Signal_OnButtonEnabled (UIButton button)
