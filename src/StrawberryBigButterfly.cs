@@ -84,9 +84,9 @@ public class StrawberryBigButterfly : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		animator = base.gameObject.GetComponent<Animator>();
-		poolObject = base.gameObject.GetComponent<StrawberryPoolObject>();
-		audioSource = base.gameObject.GetComponent<AudioSource>();
+		animator = gameObject.GetComponent<Animator>();
+		poolObject = gameObject.GetComponent<StrawberryPoolObject>();
+		audioSource = gameObject.GetComponent<AudioSource>();
 		// Kept as the full volume to restore in ShowGraphicsEvent and to fade from.
 		prevVolume = audioSource.volume;
 	}
@@ -108,7 +108,7 @@ public class StrawberryBigButterfly : MonoBehaviour
 		animator.ResetTrigger(playerJumpsOffTrigger);
 		animator.Play(startState);
 		// Stays hidden until the animation fires ShowGraphicsEvent.
-		base.gameObject.GetComponentInChildren<Renderer>().enabled = false;
+		gameObject.GetComponentInChildren<Renderer>().enabled = false;
 		
 		// Reset the values for the evading effects
 		startEvadeTime = 0;
@@ -210,7 +210,7 @@ public class StrawberryBigButterfly : MonoBehaviour
 	/// </summary>
 	void ShowGraphicsEvent()
 	{
-		base.gameObject.GetComponentInChildren<Renderer>().enabled = true;
+		gameObject.GetComponentInChildren<Renderer>().enabled = true;
 		// Cancels any pending fade so the sound replays at full volume.
 		fadeOutTime = -1;
 		audioSource.volume = prevVolume;

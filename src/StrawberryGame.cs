@@ -265,10 +265,9 @@ public class StrawberryGame : Manager<StrawberryGame> {
 			AndroidInAppPurchase.OnApplicationResumed();
 		}
 
-		string curPage = "IngamePage";
 		// The pause popup is shown only during gameplay with no other popup in front; an existing
 		// PausePopup is brought forward rather than pushed again, and only a new push is tracked.
-		if (paused && curPage == UIManager.Instance.ActivePageName)
+		if (paused && "IngamePage" == UIManager.Instance.ActivePageName)
 		{
 			UIPopup front = UIManager.Instance.FrontPopup;
 			if (null == front) {

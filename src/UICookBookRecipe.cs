@@ -61,7 +61,7 @@ public class UICookBookRecipe : MonoBehaviour
 	/// <summary>
 	/// Bounce waits vary around this mid value, between the min and max.
 	/// </summary>
-	const float							kBoxBounceDtMid	= 2.4f; // (kBoxBounceDtMin + kBoxBounceDtMax) * 0.5
+	const float							kBoxBounceDtMid	= (kBoxBounceDtMin + kBoxBounceDtMax) * 0.5f;
 	const float							kBoxBounceDuration = 0.75f;
 	const float							kHalfBoxBounceDuration = kBoxBounceDuration * 0.5f;
 

@@ -217,8 +217,7 @@ public class UICookCategoriesPage : MonoBehaviour
 		{
 			return categoriesButtons[0].button.transform.position;
 		}
-        // Just Vector2.zero.
-        return Vector2.zero * 2;
+        return Vector2.zero;
 	}
 	#endregion
 
